@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds no behaviour to its object.
+/// </summary>
+public class P_layhavenPluginScript : MonoBehaviour {
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Cloud.Analytics;
+
+public class UnityAnalyticsIntegration : MonoBehaviour
+{
+    void Start()
+    {
+        UnityAnalytics.StartSDK("YOUR_UNITY_ANALYTICS_PROJECT_ID");
+	}
+}
