@@ -142,5 +142,7 @@ public class GameData
 		AdManager.RefreshServerParameters();
 		StrawberryCountDataStore.RefreshServerParameters();
 		DeviceQualityChecker.RefreshServerParameters();
+		GameControl.RefreshServerParameters();
+		WaterLevel.RefreshServerParameters();
 	}
 }
