@@ -16,5 +16,7 @@ public static class Program
 			Console.WriteLine("> " + line.Trim());
 			Console.Write(Runner.Run(line));
 		}
+		// The app leaves the screen: its PlayerPrefs are saved, as on a device.
+		PlayerPrefs.Save();
 	}
 }

@@ -50,9 +50,11 @@ namespace UnityEngine
 		/// <summary>The scene is built at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Engine.pendingScene = index; }
 
+		/// <summary>PlayerPrefs are saved, as on a device.</summary>
 		public static void Quit()
 		{
 			Debug.Log("Application.Quit");
+			PlayerPrefs.Save();
 			Engine.quitRequested = true;
 		}
 

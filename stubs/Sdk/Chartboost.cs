@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class ChartboostAndroid
 {
-	static readonly HashSet<string> cached = new HashSet<string>();
+	static HashSet<string> cached = new HashSet<string>();
 
 	public static void init(string appId, string appSignature, bool shouldRequestInterstitialsInFirstSession)
 	{
