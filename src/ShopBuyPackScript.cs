@@ -271,7 +271,7 @@ public class ShopBuyPackScript : MonoBehaviour
 		foreach( var sku in skus )
         {
             string price = "" + sku.price;
-            float priceFloat = (float)sku.priceAmountMicros;
+            float priceFloat = sku.priceAmountMicros / 1000000f;
 
             ProductDataStore.UpdateProductPrice(sku.productId.ToLowerInvariant(), price, priceFloat, sku.priceCurrencyCode);
 

@@ -232,7 +232,7 @@ public class JobTests : GameTest
 		GoogleIAB.SetPurchaseSucceedsForTest(new GooglePurchase { productId = "hhiappack3", signature = Convert.ToBase64String(Encoding.UTF8.GetBytes("receipt")) });
 		string bought = Play("alert Done", "tap 320 634", "wait 0.1");
 		Assert.Contains("Alert: SUCCESS!", bought);
-		Assert.Contains("UnityAnalytics: Transaction hhiappack3 2990000 USD", bought);
+		Assert.Contains("UnityAnalytics: Transaction hhiappack3 2.99 USD", bought);
 		Assert.Equal(4050, StrawberryCountDataStore.GetStrawberryCount());
 		Assert.Equal(1, PlayerPrefs.GetInt("RAD"));
 		Assert.Contains("\"PLAY\"", Play("alert Done", "tap ClosePacks"));
