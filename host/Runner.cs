@@ -56,7 +56,7 @@ public static class Runner
 				problem = "commands: tap [NAME | X Y], wait S, back, alert TEXT, net off, net on";
 				break;
 		}
-		return problem ?? Screen();
+		return problem != null ? problem + Environment.NewLine : Screen();
 	}
 
 	static Vector3? TapPoint(string argument)

@@ -158,15 +158,13 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = new Vector3(1f, 1f, 1f);
-		public bool isTrigger;
 
 		/// <summary>The rotated box's axis-aligned bounds.</summary>
 		internal override void GetBounds(out Vector3 min, out Vector3 max)
 		{
 			Quaternion rotation = transform.rotation;
-			Vector3 middle = transform.position + rotation * center;
+			Vector3 middle = transform.position;
 			Vector3 cornerA = rotation * new Vector3(size.x / 2f, size.y / 2f, 0f);
 			Vector3 cornerB = rotation * new Vector3(size.x / 2f, -size.y / 2f, 0f);
 			Vector3 extent = new Vector3(Math.Max(Math.Abs(cornerA.x), Math.Abs(cornerB.x)),
@@ -178,7 +176,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>

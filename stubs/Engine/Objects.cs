@@ -47,7 +47,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject(string name)
 		{
@@ -179,11 +178,7 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : parentTransform.rotation.inverse * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 localEulerAngles
 		{
