@@ -74,13 +74,14 @@ public static class Runner
 			return target == null ? (Vector3?)null : Camera.main.WorldToScreenPoint(target.transform.position);
 		}
 		// Where no collider is: the first free point of a grid over the screen.
+		Collider[] seen = Seen().Select(go => go.GetComponent<Collider>()).Where(collider => collider != null).ToArray();
 		for (int row = UnityEngine.Screen.height - 20; row > 0; row -= 20)
 		{
 			for (int column = 20; column < UnityEngine.Screen.width; column += 20)
 			{
 				Ray ray = Camera.main.ScreenPointToRay(new Vector3(column, row, 0f));
 				RaycastHit hit;
-				if (!Seen().Any(go => go.GetComponent<Collider>() != null && go.GetComponent<Collider>().Raycast(ray, out hit, float.MaxValue)))
+				if (!seen.Any(collider => collider.Raycast(ray, out hit, float.MaxValue)))
 				{
 					return new Vector3(column, row, 0f);
 				}
