@@ -221,9 +221,9 @@ public class GameControl : MonoBehaviour {
     private int currentScore = 0;
     private int bestScore = 0;
 
-    private int highestScoreThisRecording = 0;
+    private static int highestScoreThisRecording = 0;
     private int currentCurrencyEarnt = 0;
-    private int totalCurrencyEarntThisRecording = 0;
+    private static int totalCurrencyEarntThisRecording = 0;
 
     private static int gamesThisRecording = 0;
     
@@ -457,12 +457,6 @@ public class GameControl : MonoBehaviour {
             ResetGameSettings(); // only call this AFTER settings score etc back to the start methods above
             theShopBuyPack.RequestProductPrices();
         }
-		
-		// add game tracker
-		if (VideoSharingManager.IsRecordingNow)
-		{
-			gamesThisRecording++;
-		}
 
         // setup ingame score text
         score3DText.GetComponent<TextMesh>().text = "" + currentScore;
@@ -503,6 +497,12 @@ public class GameControl : MonoBehaviour {
         AdManager.AppendGamesSinceLastInterstitial();
 
         GameData.IncrementNumberOfTimesPlayed();
+		
+		// add game tracker
+		if (VideoSharingManager.IsRecordingNow)
+		{
+			gamesThisRecording++;
+		}
 
         // show score and straw count
         Helpers.SetTransformRelativeToCorner(Helpers.GUICorner.CORNER_TOP_RIGHT, 7, 6, scoreIngamePanelParent, Camera.main);
@@ -753,7 +753,7 @@ public class GameControl : MonoBehaviour {
 
                 if (spinVelocity <= spinVelocityMax)
                 {
-                    spinVelocity += spinVelocityIncrement;
+                    spinVelocity = Mathf.Min(spinVelocity + spinVelocityIncrement, spinVelocityMax);
                 }
 
                 currentScore++;

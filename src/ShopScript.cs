@@ -145,6 +145,12 @@ public class ShopScript : MonoBehaviour
 		{
 			if (Helpers.CheckButtonHit(theButtons[i].transform))
 			{
+				// a press still waiting on its delay releases its button; the new press gets a full delay
+				if (characterButtonPressed)
+				{
+					theButtons[selectedButtonCharacterID].Depress();
+					buttonPressedTimer = 0f;
+				}
 				theButtons[i].Press();
 				
 				selectedButtonCharacterID = theButtons[i].GetCharacterID();

@@ -202,9 +202,9 @@ public class VideoRewardsManager : MonoBehaviour {
 			usingRandomShowInterval = false;
 		} else {
 			if (!intervalSettingsInitialized) {				//don't want to initialize this everytime
-				// With integers, Unity's Random.Range excludes the max. For min 2 and max 4 it
-				// gives 2 or 3.
-				showInterval = UnityEngine.Random.Range(videoRewards_minGamesBetweenShow, videoRewards_maxGamesBetweenShow);
+				// With integers, Unity's Random.Range excludes the max, so max + 1 lets it be drawn.
+				// For min 2 and max 4 it gives 2, 3 or 4.
+				showInterval = UnityEngine.Random.Range(videoRewards_minGamesBetweenShow, videoRewards_maxGamesBetweenShow + 1);
 			}
 
 			usingRandomShowInterval = true;
@@ -332,7 +332,7 @@ public class VideoRewardsManager : MonoBehaviour {
 				videoOfferAttemptsSinceLastOffer.SetValue(0);
 				
 				//refresh show interval to avoid being to predictable in the way we choose
-				if (usingRandomShowInterval) {showInterval = UnityEngine.Random.Range(videoRewards_minGamesBetweenShow, videoRewards_maxGamesBetweenShow);}
+				if (usingRandomShowInterval) {showInterval = UnityEngine.Random.Range(videoRewards_minGamesBetweenShow, videoRewards_maxGamesBetweenShow + 1);}
 				
 				return true;
 			}

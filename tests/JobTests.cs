@@ -266,6 +266,14 @@ public class JobTests : GameTest
 		Play("tap Replay", "wait 0.5");
 		Drown();
 		Assert.Contains("share sheet score=0 currencyEarnt=0", Play("tap Record", "wait 0.5"));
+
+		// the best score and the berries of all the recorded games are shared, though each replay reloads the scene
+		Play("tap Record", "wait 0.5", "tap Replay", "wait 0.5");
+		ThrowAtPlatform(true);
+		Drown();
+		Play("tap Replay", "wait 0.5");
+		Drown();
+		Assert.Contains("share sheet score=1 currencyEarnt=1", Play("tap Record", "wait 0.5"));
 		Assert.False(VideoSharingManager.IsRecordingNow);
 	}
 }
