@@ -41,7 +41,7 @@ public class AdManager : MonoBehaviour
 	private const string adMobBannerID_Android = "YOUR_ADMOB_BANNER_ID_ANDROID";
 	private const string adMobInterstitialID_Android = "YOUR_ADMOB_INTERSTITIAL_ID_ANDROID";
 	#endregion
-	#region ad tags to pass to PlayHeaven when refreshing
+	#region ad tags to pass to PlayHaven when refreshing
 	private const string adTagStartMenu = "start_menu";
 	private const string adTagGameOver = "game_over";
 	#endregion

@@ -3,5 +3,5 @@ using UnityEngine;
 /// <summary>
 /// Empty component that adds no behaviour to its object.
 /// </summary>
-public class P_layhavenPluginScript : MonoBehaviour {
+public class PlayHavenPluginScript : MonoBehaviour {
 }
