@@ -342,7 +342,7 @@ public class GameControl : MonoBehaviour {
     void OnDisable()
     {
         AdManager.AdsEventHandlerUnregister();
-        EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlertButtonClickedEvent; ;
+        EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlertButtonClickedEvent;
     }
 
 
@@ -372,9 +372,8 @@ public class GameControl : MonoBehaviour {
         charShopPosition = new Vector3(charShopPosX, pcx, pcz);
         packShopPosition = new Vector3(packShopPosX, pcx, pcz);
 
-        GameControl thisScript = transform.GetComponent<GameControl>();
-        theShop.InitShop(thisScript);
-        theShopBuyPack.InitShop(thisScript);
+        theShop.InitShop(this);
+        theShopBuyPack.InitShop(this);
 
         heroRopeLineRenderer.material = lineMaterial;
         heroRopeLineRenderer.SetWidth(0.8f, 0.8f);
@@ -564,8 +563,7 @@ public class GameControl : MonoBehaviour {
     public Platform GetUniquePlatform(Platform previousPlatform)
     {
         // Pick random platform, check if it's not the one we just came from, if it is, pick another platform
-        Platform platformToProduce = null;
-        platformToProduce = GetNextPlatform();
+        Platform platformToProduce = GetNextPlatform();
         while (previousPlatform == platformToProduce)
         {                                                         
             platformToProduce = GetNextPlatform();
@@ -1073,7 +1071,7 @@ public class GameControl : MonoBehaviour {
         return (buttonPressedTimer > buttonPressedDelay);
 	}
 
-    string DepressButton(Transform buttonTransform, string buttonName, bool resetButtonColor = true)
+    void DepressButton(Transform buttonTransform, string buttonName, bool resetButtonColor = true)
     {
         
 
@@ -1086,8 +1084,6 @@ public class GameControl : MonoBehaviour {
 
         // reset button press timer
         buttonPressedTimer = 0.0f;
-
-        return null;
     }
 
     void ColorButton(Transform buttonTransform, Color newColor)
@@ -1179,7 +1175,7 @@ public class GameControl : MonoBehaviour {
         // handle each button press once animations etc have finished if depressed, since most buttons goto to a menu anyway
         if (shopButtonPressed && UpdatePressTimeAndCheckIfElapsed())
 		{
-			string buttonPressed = DepressButton(shopButton, "Shop Button", true);
+			DepressButton(shopButton, "Shop Button", true);
             shopButtonPressed = false;
 			
 			// Handle goto for only this button
@@ -1188,7 +1184,7 @@ public class GameControl : MonoBehaviour {
 		
 		if (shopBuyStrawberryButtonPressed && UpdatePressTimeAndCheckIfElapsed())
 		{
-			string buttonPressed = DepressButton(shopBuyStrawberryButton, "Shop(Buy Strawberries) Button", true );
+			DepressButton(shopBuyStrawberryButton, "Shop(Buy Strawberries) Button", true );
             shopBuyStrawberryButtonPressed = false;
 			
 			// Handle goto for only this button
@@ -1197,7 +1193,7 @@ public class GameControl : MonoBehaviour {
 		
 		if (leaderboardButtonPressed && UpdatePressTimeAndCheckIfElapsed())
 		{
-			string buttonPressed = DepressButton(leaderboardButton, "Leaderboard Button", true );
+			DepressButton(leaderboardButton, "Leaderboard Button", true );
             leaderboardButtonPressed = false;
 			
 	        if (Helpers.HasInternetConnection())
@@ -1281,7 +1277,7 @@ public class GameControl : MonoBehaviour {
             if(UpdatePressTimeAndCheckIfElapsed())
 			{
 				// handle button press and reset colors
-				string buttonPressed = DepressButton(gameOverReplayButton, "Game Over, Replay Button", true);
+				DepressButton(gameOverReplayButton, "Game Over, Replay Button", true);
                 replayButtonPressed = false;
 				
 				// recording icon blinks again, so reset timers
@@ -1300,7 +1296,7 @@ public class GameControl : MonoBehaviour {
 			if (UpdatePressTimeAndCheckIfElapsed())
             {
                 // handle button press and reset colors
-                string buttonPressed = DepressButton(gameOverRecordButton, "Game Over, Record Button", true);
+                DepressButton(gameOverRecordButton, "Game Over, Record Button", true);
 
                 // toggle recording
                 ToggleVideoRecording();
@@ -1315,7 +1311,7 @@ public class GameControl : MonoBehaviour {
             {
 
 				// handle button press and reset colors
-				string buttonPressed = DepressButton(gameOverMenuButton, "Game Over, Menu Button - ERE 101010", true );
+				DepressButton(gameOverMenuButton, "Game Over, Menu Button - ERE 101010", true );
 				menuButtonPressed = false;
                 
 				// reload level, loaded menu automatically at the moment
@@ -1328,7 +1324,7 @@ public class GameControl : MonoBehaviour {
             if (UpdatePressTimeAndCheckIfElapsed())
             {
                 // handle button press and reset colors
-                string buttonPressed = DepressButton(gameOverShareButton, "Game Over, Menu Button");
+                DepressButton(gameOverShareButton, "Game Over, Menu Button");
                 shareButtonPressed = false;
 
                 // set flag to display shop menu immediately on startup
@@ -1343,7 +1339,7 @@ public class GameControl : MonoBehaviour {
             if (UpdatePressTimeAndCheckIfElapsed())
             {
                 // handle button press and reset colors
-                string buttonPressed = DepressButton(gameOverEarnVCButton, "Game Over, Earn VC Button");
+                DepressButton(gameOverEarnVCButton, "Game Over, Earn VC Button");
                 earnVCButtonPressed = false;
 
                 // stop recording
