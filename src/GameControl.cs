@@ -366,11 +366,11 @@ public class GameControl : MonoBehaviour {
 
 
         Time.maximumDeltaTime = 1.0f / 15.0f;
-        float pcx = Camera.main.transform.position.y; // camera y
+        float pcy = Camera.main.transform.position.y; // camera y
         float pcz = Camera.main.transform.position.z; // camera z
-        mainMenuPosition = new Vector3(mainMenuPosX, pcx, pcz);
-        charShopPosition = new Vector3(charShopPosX, pcx, pcz);
-        packShopPosition = new Vector3(packShopPosX, pcx, pcz);
+        mainMenuPosition = new Vector3(mainMenuPosX, pcy, pcz);
+        charShopPosition = new Vector3(charShopPosX, pcy, pcz);
+        packShopPosition = new Vector3(packShopPosX, pcy, pcz);
 
         theShop.InitShop(this);
         theShopBuyPack.InitShop(this);
@@ -542,8 +542,8 @@ public class GameControl : MonoBehaviour {
         int currentHeroNumber = CharacterManager.SelectedCharacterID;
         if (currentHeroNumber != currentlyDisplayedHeroNumber) 
         {
-            string downloadedTextureFilename = "PLAYER_" + currentHeroNumber;
-            heroRenderer.material.mainTexture = Resources.Load(downloadedTextureFilename, typeof(Texture2D)) as Texture2D;
+            string textureFilename = "PLAYER_" + currentHeroNumber;
+            heroRenderer.material.mainTexture = Resources.Load(textureFilename, typeof(Texture2D)) as Texture2D;
         }
 
         ColorHeroRope();
@@ -1029,7 +1029,7 @@ public class GameControl : MonoBehaviour {
         float distanceFromWater = Vector3.Distance(transform.position, theWater.transform.position);
         distanceFromWater = Math.Abs(distanceFromWater);
 
-        float newVolume = (mainMenuPosX - distanceFromWater) / 50;
+        float newVolume = (100.0f - distanceFromWater) / 50;
         soundWater.GetComponent<AudioSource>().volume = Mathf.Max(newVolume, 0.2f);
     }
 
@@ -1039,7 +1039,7 @@ public class GameControl : MonoBehaviour {
         {
             currentGameMode = GameMode.SPINNING;
         }
-        grappleHook.transform.position = new Vector3(transform.position.x + cameraToPlayerOffsetY, 
+        grappleHook.transform.position = new Vector3(transform.position.x + 20.0f, 
             transform.position.y,
             grappleHook.transform.position.z);
         grappleHook.transform.rotation = hookStartRotation;
