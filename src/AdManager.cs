@@ -112,9 +112,7 @@ public class AdManager : MonoBehaviour
 	{
 		if (!dontShowAdmobInterstitialDelayStartMenu && showAdmobInterstitialDelayed)
 		{
-			bool isInterstitialReady = false;
-			
-			isInterstitialReady = AdMobAndroid.isInterstitalReady();
+			bool isInterstitialReady = AdMobAndroid.isInterstitalReady();
 
 			if (isInterstitialReady)
 			{

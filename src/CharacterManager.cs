@@ -39,16 +39,8 @@ public class CharacterManager
 		public RopeColors(int ropeStartColorRed, int ropeStartColorGreen, int ropeStartColorBlue,
 		                  int ropeEndColorRed, int ropeEndColorGreen, int ropeEndColorBlue)
 		{
-			float ropeStartColorRedFloat = ropeStartColorRed/255.0f;
-			float ropeStartColorGreenFloat = ropeStartColorGreen/255.0f;
-			float ropeStartColorBlueFloat = ropeStartColorBlue/255.0f;
-			
-			float ropeEndColorRedFloat = ropeEndColorRed/255.0f;
-			float ropeEndColorGreenFloat = ropeEndColorGreen/255.0f;
-			float ropeEndColorBlueFloat = ropeEndColorBlue/255.0f;
-			
-			RopeStartColor = new Color(ropeStartColorRedFloat, ropeStartColorGreenFloat, ropeStartColorBlueFloat);
-			RopeEndColor = new Color(ropeEndColorRedFloat, ropeEndColorGreenFloat, ropeEndColorBlueFloat);
+			RopeStartColor = new Color(ropeStartColorRed/255.0f, ropeStartColorGreen/255.0f, ropeStartColorBlue/255.0f);
+			RopeEndColor = new Color(ropeEndColorRed/255.0f, ropeEndColorGreen/255.0f, ropeEndColorBlue/255.0f);
 		}
 	}
 	

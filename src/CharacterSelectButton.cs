@@ -31,7 +31,7 @@ public class CharacterSelectButton : MonoBehaviour
 		characterID = id;
 		priceText.GetComponent<TextMesh>().text = "" + CharacterManager.GetPriceByCharacterID(id);
 		// Textures load by name, PLAYER_0 to PLAYER_11 under Resources; a missing one gives null.
-		foregroundImage.GetComponent<Renderer>().material.mainTexture = (Texture2D)Resources.Load("PLAYER_" + characterID + "", typeof(Texture2D));
+		foregroundImage.GetComponent<Renderer>().material.mainTexture = (Texture2D)Resources.Load("PLAYER_" + characterID, typeof(Texture2D));
 		RefreshDisplay();
 	}
 	

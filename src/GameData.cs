@@ -31,7 +31,7 @@ public class GameData
 	private static int? bestScore; 
 	public static int GetBestScore() { 
 		if(!bestScore.HasValue) {
-			bestScore = PlayerPrefs.GetInt("BS", 0);;
+			bestScore = PlayerPrefs.GetInt("BS", 0);
 		}
 		return bestScore.Value;
 	}
@@ -51,7 +51,7 @@ public class GameData
 	private static int? lastScore;
 	public static int GetLastScore() { 
 		if(!lastScore.HasValue) {
-			lastScore = PlayerPrefs.GetInt("LS", 0);;
+			lastScore = PlayerPrefs.GetInt("LS", 0);
 		}
 		return lastScore.Value;
 	}

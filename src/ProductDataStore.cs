@@ -122,7 +122,6 @@ public class ProductDataStore
     /// </summary>
     public static StrawberryPackProduct GetStrawberryPackProductByProductID(string productID)
     {
-        List<string> returnStringList = new List<string>();
         IList<StrawberryPackProduct> products = GetStrawberryPackProducts();
         foreach (StrawberryPackProduct workingProduct in products)
         {

@@ -57,7 +57,7 @@ public class ShopScript : MonoBehaviour
 		
 		for (int i=0; i<characters.Length; i++)
 		{
-			int row = (int)(i / numberOfItemsPerRow);
+			int row = i / numberOfItemsPerRow;
 			int col = i % numberOfItemsPerRow; //modulo
 			
 			Vector3 newButtonPosition = new Vector3

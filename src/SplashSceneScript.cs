@@ -37,7 +37,7 @@ public class SplashSceneScript : MonoBehaviour
 		loadingElipseString = loadingElipse.text;
 		loadingElipse.text = null;
 		loadingElipseLengthCurrent = 0;
-		loadingElipseLengthTotal = (float)(loadingElipseString.Length + 1);
+		loadingElipseLengthTotal = loadingElipseString.Length + 1;
 	}
 
 	private string loadingElipseString;

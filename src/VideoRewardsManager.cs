@@ -157,8 +157,6 @@ public class VideoRewardsManager : MonoBehaviour {
 			return "\n- ALREADY Initialized UnityAds Reward Videos";
 		}
 
-		string debugMessage = string.Empty;
-
 		if (Advertisement.isSupported) {
 			// Initialize the Ads service:
 			Advertisement.allowPrecache = true;
@@ -317,7 +315,6 @@ public class VideoRewardsManager : MonoBehaviour {
 		/// <value>Use to to find out if VideoRewards is enabled on the server ie the server allows video rewards</value>
 		public static bool CheckIfShouldOfferVideo() {
 			bool shouldOffer;
-            string debugMessage = null;
 
 			if (videoRewards_off){ shouldOffer = false; }						//VideoRewards are globally off by the Server or LocalSettingss
 			
