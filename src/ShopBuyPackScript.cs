@@ -131,9 +131,9 @@ public class ShopBuyPackScript : MonoBehaviour
         IList<StrawberryPackProduct> strawberryPackProducts = ProductDataStore.GetStrawberryPackProducts();
 
 
-        float baseUnitsPerCent = strawberryPackProducts[0].PriceFloat.Value;
+        float basePrice = strawberryPackProducts[0].PriceFloat.Value;
         float baseNumberOfUnits = strawberryPackProducts[0].NumberOfUnits;
-        float baseValue = baseNumberOfUnits / baseUnitsPerCent;
+        float baseValue = baseNumberOfUnits / basePrice;
 
         foreach (StrawberryPackProduct product in strawberryPackProducts)
         {
