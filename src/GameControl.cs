@@ -365,7 +365,7 @@ public class GameControl : MonoBehaviour {
         }
 
 
-        Time.maximumDeltaTime = 1.0f / 15.0f;
+        Time.maximumDeltaTime = 1.0f / minFPS;
         float pcy = Camera.main.transform.position.y; // camera y
         float pcz = Camera.main.transform.position.z; // camera z
         mainMenuPosition = new Vector3(mainMenuPosX, pcy, pcz);
@@ -821,7 +821,7 @@ public class GameControl : MonoBehaviour {
 
                 if (grappleHook.transform.position.x > nextPlatform.transform.position.x)
                 {
-                    maxRadiusXPos = (nextPlatform.transform.position.x + nextPlatform.platformRadius) - 0.75f;
+                    maxRadiusXPos = (nextPlatform.transform.position.x + nextPlatform.platformRadius) - wobbleRange;
 
                     // Determines whether to grab on outside of platform edge (wobbling)
                     if (grappleHook.transform.position.x >= maxRadiusXPos)
